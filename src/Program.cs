@@ -49,7 +49,7 @@ internal class Program
         builder.Host.UseSerilogDefault(config =>
         {
             // The console template ends each entry with a 50-dash separator line.
-            const string outputTemplate = "{NewLine}【{Level:u3}】{Timestamp:yyyy-MM-dd HH:mm:ss.fff}" +
+            string outputTemplate = "{NewLine}【{Level:u3}】{Timestamp:yyyy-MM-dd HH:mm:ss.fff}" +
                                           "{NewLine}#Msg#{Message:lj}" +
                                           "{NewLine}#Pro #{Properties:j}" +
                                           "{NewLine}#Exc#{Exception}" +
